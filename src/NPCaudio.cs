@@ -19,7 +19,7 @@ public class NPCaudio : MonoBehaviour
 
     private AudioClip GetRandomClip()
     {
-        return siansaksa[UnityEngine.Random.Range(1, siansaksa.Length)];
+        return siansaksa[UnityEngine.Random.Range(0, siansaksa.Length)];
     }
 
 }
