@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +10,7 @@ public class SubtitleController : MonoBehaviour
     private Text npcSubtitleText;
     private Vector3 originalPlayerSubtitlePosition;
     private int shakeI;
+    private readonly Dictionary<Text, IEnumerator> deleteTimers = new Dictionary<Text, IEnumerator>();
 
     private void Awake()
     {
@@ -33,8 +35,12 @@ public class SubtitleController : MonoBehaviour
     private void setSubtitle(string subtitle, Text text, float seconds)
     {
         text.text = "- " + subtitle;
-        // Earlier timers keep running, so one can blank a subtitle that replaced its own.
-        StartCoroutine(deleteSubtitleAfter(seconds, text));
+        if (deleteTimers.TryGetValue(text, out IEnumerator earlierTimer))
+        {
+            StopCoroutine(earlierTimer);
+        }
+        deleteTimers[text] = deleteSubtitleAfter(seconds, text);
+        StartCoroutine(deleteTimers[text]);
     }
 
     IEnumerator deleteSubtitleAfter(float seconds, Text text)

@@ -12,7 +12,7 @@ namespace UnityEngine;
 public static class Engine
 {
     public static readonly List<GameObject> scene = new();
-    static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new();
+    internal static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new();
     const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     // Empties the scene for a new one.
@@ -141,6 +141,7 @@ public class MonoBehaviour : Component
 {
     internal bool started;
     public void StartCoroutine(IEnumerator routine) => Engine.Step(this, routine);
+    public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.routine == routine);
 }
 
 public class Transform : Component
